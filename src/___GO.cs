@@ -400,9 +400,6 @@ public class 触发器GO : MonoBehaviour
                         }
                         catch
                         {
-                            // This catch clears the scale channel, not a colour field, so a bad
-                            // colour speed can disable a scale set earlier for the same object.
-                            Zhu[i].Tset[gameObjectid].scaleSpeed_Curve_open = Vector3.zero;
                             Debug.Log("请检查" + i.ToString() + "组,第" + runi.ToString() + "个 速度填写不正确!");
                         }
                         break;
