@@ -691,9 +691,7 @@ public class 触发器GO : MonoBehaviour
                 {
                     foreach (var item3 in Zhu[config.状态组].Tset)
                     {
-                        // A rectPos entry also snaps localPosition to pos, which is zero unless a
-                        // pos entry for the same object set it.
-                        if (item3.posSpeed_Curve_open.z == 1f || item3.RectPosSpeed_Curve_open.z == 1f)
+                        if (item3.posSpeed_Curve_open.z == 1f)
                         {
                             item3.transform.localPosition = item3.pos;
                         }

@@ -84,4 +84,97 @@ public class TriggerTests
         Assert.Equal(0.5f, panel.GetComponent<CanvasGroup>().alpha);
         Assert.False(panel.activeSelf);
     }
+
+    [Fact]
+    public void ActivationSwitchesAtOnceThenMovesEachChannelTowardItsTarget()
+    {
+        GameObject eased = Sprite(), steady = Sprite(), panel = Panel();
+        eased.SetActive(false);
+        panel.GetComponent<CanvasGroup>().alpha = 0;
+        触发器GO trigger = Trigger(new GOconfig(), new[] { eased, steady, panel }, new[] {
+            "0.game on", "0.pos 10,0 5s", "0.rot 0,0,100 1s 2c", "0.color 000000FF 5s",
+            "1.coll off", "1.pos 10,0 5s 1c", "1.rot 0,0,90 100s 1c", "1.scale 3,3,3 5s",
+            "2.rectPos 10,0 5s 1c", "2.size 10,0 5s", "2.alpha 1 15s" });
+        trigger.手动触发();
+        Frames(1);
+        Assert.False(trigger.触发器是否激活());
+        Assert.False(eased.activeSelf);
+
+        trigger.手动触发();
+        Assert.True(trigger.触发器是否激活());
+        Assert.True(eased.activeSelf);
+        Assert.False(steady.GetComponent<Collider2D>().enabled);
+        Frames(5);
+        float lerped = 1 - MathF.Pow(0.9f, 5);
+        Near(10 * lerped, eased.transform.localPosition.x);
+        Near(10, eased.transform.localRotation.eulerAngles.z);
+        Near(1 - lerped, eased.GetComponent<SpriteRenderer>().color.r);
+        Near(0.5f, steady.transform.localPosition.x);
+        Near(10, steady.transform.localRotation.eulerAngles.z);
+        Near(1 + 2 * lerped, steady.transform.localScale.x);
+        Near(0.5f, panel.GetComponent<RectTransform>().anchoredPosition3D.x);
+        Near(10 * lerped, panel.GetComponent<RectTransform>().sizeDelta.x);
+        Near(0.5f, panel.GetComponent<CanvasGroup>().alpha);
+        Frames(50);
+        Near(110, eased.transform.localRotation.eulerAngles.z);
+        Near(90, steady.transform.localRotation.eulerAngles.z);
+        Assert.Equal(1, panel.GetComponent<CanvasGroup>().alpha);
+    }
+
+    [Fact]
+    public void ClosingWithRestoreEasesBackToTheStartingStateAndGroup()
+    {
+        GameObject sprite = Sprite(), panel = Panel();
+        sprite.transform.localPosition = new Vector3(1, 1, 0);
+        panel.GetComponent<CanvasGroup>().alpha = 0;
+        panel.SetActive(false);
+        触发器GO trigger = Trigger(new GOconfig { 停止恢复 = true }, new[] { sprite, panel },
+            new string[0], new[] { "0.pos 5,5 1000s 1c", "0.color 000000FF 1000s", "1.game on", "1.alpha 1 100s" });
+        Frames(1);
+        trigger.手动切换指定组(1);
+        Frames(2);
+        Near(new Vector3(5, 5, 0), sprite.transform.localPosition);
+
+        trigger.手动关闭();
+        Assert.False(trigger.触发器是否激活());
+        Frames(1);
+        Near(new Vector3(4.2f, 4.2f, 0), sprite.transform.localPosition);
+        Frames(24);
+        Assert.Equal(new Vector3(1, 1, 0), sprite.transform.localPosition);
+        Assert.Equal(Color.white, sprite.GetComponent<SpriteRenderer>().color);
+        Assert.False(panel.activeSelf);
+        Assert.Equal(0, panel.GetComponent<CanvasGroup>().alpha);
+        Assert.Equal(0, trigger.config.状态组);
+    }
+
+    [Fact]
+    public void ClosingWithoutRestoreSetsTheGroupsTargetsExactly()
+    {
+        GameObject sprite = Sprite(), panel = Panel();
+        触发器GO trigger = Trigger(new GOconfig(), new[] { sprite, panel },
+            new[] { "0.pos 5,5 1s", "0.color 000000FF 1s", "1.rectPos 3,4 1s", "1.alpha 0.5 1s" });
+        Frames(1);
+        trigger.手动触发();
+        Frames(1);
+        trigger.手动关闭();
+        Frames(25);
+        Assert.Equal(new Vector3(5, 5, 0), sprite.transform.localPosition);
+        Assert.Equal(new Color(0, 0, 0, 1), sprite.GetComponent<SpriteRenderer>().color);
+        Assert.Equal(new Vector3(3, 4, 0), panel.GetComponent<RectTransform>().anchoredPosition3D);
+        Assert.Equal(0.5f, panel.GetComponent<CanvasGroup>().alpha);
+    }
+
+    [Fact]
+    public void SwitchingGroupsDropsTheTimedCommandsWaiting()
+    {
+        GameObject sprite = Sprite();
+        触发器GO trigger = Trigger(new GOconfig { 激活 = true }, new[] { sprite },
+            new[] { "next 0.1" }, new[] { "0.pos 5,0 1000s 1c" }, new[] { "0.pos 0,5 1000s 1c" });
+        Frames(1);
+        trigger.手动切换指定组(2);
+        Frames(10);
+        Assert.Equal(2, trigger.config.状态组);
+        Assert.True(trigger.触发器是否激活());
+        Near(new Vector3(0, 5, 0), sprite.transform.localPosition);
+    }
 }
