@@ -895,7 +895,9 @@ public class 触发器GO : MonoBehaviour
         }
         // Entries whose timer reaches zero but are not handled below stay in the list and run
         // again every step. Only "start" and "next" remove their entry.
-        for (var i = 0; i < 等待计时.Count; i++)
+        // Entries that sw() appends wait for the next step.
+        int 本步条数 = 等待计时.Count;
+        for (var i = 0; i < 本步条数 && i < 等待计时.Count; i++)
         {
             等待计时[i] -= Time.deltaTime;
             if (等待计时[i] <= 0)
@@ -908,8 +910,9 @@ public class 触发器GO : MonoBehaviour
                         config.状态组 = 0;
                         等待计时.RemoveAt(i);
                         等待执行code.RemoveAt(i);
-                        // sw() may append new entries. Going on without i-- skips the entry that
-                        // moved into slot i.
+                        // Steps back so that the entry moved into slot i is not skipped.
+                        i--;
+                        本步条数--;
                         sw();
                         continue;
                     case "next":
@@ -924,6 +927,8 @@ public class 触发器GO : MonoBehaviour
                         }
                         等待计时.RemoveAt(i);
                         等待执行code.RemoveAt(i);
+                        i--;
+                        本步条数--;
                         sw();
                         continue;
                     case "end":

@@ -177,4 +177,97 @@ public class TriggerTests
         Assert.True(trigger.触发器是否激活());
         Near(new Vector3(0, 5, 0), sprite.transform.localPosition);
     }
+
+    [Fact]
+    public void TimedControlCommandsRunAfterTheirDelay()
+    {
+        var none = new GameObject[0];
+        触发器GO next = Trigger(new GOconfig { 激活 = true }, none, new[] { "next 0.03" }, new[] { "next 0.03" }, new[] { "next 0.03" });
+        触发器GO start = Trigger(new GOconfig { 激活 = true, 状态组 = 1 }, none, new[] { "null 0" }, new[] { "start 0.03" });
+        触发器GO stop = Trigger(new GOconfig { 激活 = true }, none, new[] { "next 0.03", "stop 0.09" }, new[] { "null 0" });
+        触发器GO cleared = Trigger(new GOconfig { 激活 = true }, none, new[] { "stop 0.03" });
+        触发器GO end = Trigger(new GOconfig { 激活 = true }, none, new[] { "end 0.03" });
+        end.gameObject.AddComponent<BoxCollider2D>();
+        触发器GO audio = Trigger(new GOconfig { 激活 = true }, none, new[] { "audio 5" });
+        audio.gameObject.AddComponent<AudioSource>();
+
+        Assert.Contains("AudioSource plays", Log(() => Frames(1)));
+        cleared.codeClear();
+        Frames(1);
+        Assert.Equal(1, next.config.状态组);
+        Assert.Equal(0, start.config.状态组);
+        Assert.Null(end.GetComponent<Collider2D>());
+        Assert.False(end.触发器是否激活());
+        Frames(2);
+        Assert.Equal(2, next.config.状态组);
+        Frames(1);
+        Assert.False(stop.触发器是否激活());
+        Assert.Equal(0, stop.config.状态组);
+        Frames(1);
+        Assert.Equal(0, next.config.状态组);
+        Assert.True(cleared.触发器是否激活());
+        Assert.NotNull(end.GetComponent<触发器GO>());
+        Frames(20);
+        Assert.Null(end.GetComponent<触发器GO>());
+    }
+
+    [Fact]
+    public void EventsComeTheirDelayAfterActivatingAndStopping()
+    {
+        触发器GO trigger = Trigger(new GOconfig { 延迟触发 = 0.1f }, new GameObject[0], new string[0]);
+        int activated = 0, stopped = 0;
+        trigger.config.激活时.AddListener(() => activated++);
+        trigger.config.停止时.AddListener(() => stopped++);
+        Frames(10);
+        trigger.手动触发();
+        Frames(4);
+        Assert.Equal(0, activated);
+        Frames(2);
+        Assert.Equal(1, activated);
+        int before = stopped;
+        trigger.手动关闭();
+        Frames(4);
+        Assert.Equal(before, stopped);
+        Frames(2);
+        Assert.Equal(before + 1, stopped);
+        Frames(10);
+        Assert.Equal(1, activated);
+        Assert.Equal(before + 1, stopped);
+    }
+
+    [Fact]
+    public void ALayer8ColliderActivatesOnEnteringAndClosesOnLeaving()
+    {
+        触发器GO Placed(float x, GOconfig config)
+        {
+            触发器GO trigger = Trigger(config, new GameObject[0], new string[0]);
+            trigger.transform.position = new Vector3(x, 0, 0);
+            trigger.gameObject.AddComponent<BoxCollider2D>();
+            return trigger;
+        }
+        触发器GO plain = Placed(0, new GOconfig()), kept = Placed(10, new GOconfig { 激活后不再停止 = true });
+        触发器GO ignoring = Placed(20, new GOconfig { 忽略触发器 = true });
+        var player = new GameObject("玩家") { layer = 8 };
+        player.transform.position = new Vector3(5, 0, 0);
+        player.AddComponent<BoxCollider2D>();
+        var other = new GameObject("其他") { layer = 9 };
+        other.transform.position = new Vector3(5, 5, 0);
+        other.AddComponent<BoxCollider2D>();
+        Frames(1);
+
+        player.transform.position = new Vector3(0, 0, 0);
+        Frames(1);
+        Assert.True(plain.触发器是否激活());
+        player.transform.position = new Vector3(10, 0, 0);
+        Frames(1);
+        Assert.False(plain.触发器是否激活());
+        Assert.True(kept.触发器是否激活());
+        player.transform.position = new Vector3(20, 0, 0);
+        Frames(1);
+        Assert.True(kept.触发器是否激活());
+        Assert.False(ignoring.触发器是否激活());
+        other.transform.position = new Vector3(0, 0, 0);
+        Frames(1);
+        Assert.False(plain.触发器是否激活());
+    }
 }
