@@ -56,6 +56,7 @@ public static class Program
         GameObject panel = manager.gameOverUI.GameObjec[0];
         return $"score {manager.score} | head {(snake == null ? "none" : snake.transform.position + (snake.go ? "" : " stopped"))}"
             + $" | body {(snake == null ? 0 : snake.身体.Count)} | food {string.Join(" ", food)} | map {(map < 0 ? "none" : (map + 1).ToString())}"
-            + $" | game over {(panel.activeSelf ? "shown" : "hidden")} alpha {panel.GetComponent<CanvasGroup>().alpha:0.##} | text \"{manager.得分显示.text}\"";
+            + $" | game over {(panel.activeSelf ? "shown" : "hidden")} alpha {panel.GetComponent<CanvasGroup>().alpha:0.##} | text \"{manager.得分显示.text}\""
+            + $" | screen {(Screen.sleepTimeout == SleepTimeout.NeverSleep ? "kept awake" : "may sleep")}";
     }
 }
