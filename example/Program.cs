@@ -38,7 +38,7 @@ public static class Program
             }
             catch (FormatException)
             {
-                Console.WriteLine("not a number in: " + line);
+                Console.WriteLine("unknown command: " + line);
             }
             Console.WriteLine(Status(manager));
         }

@@ -147,7 +147,7 @@ namespace UnityEngine
     public class Collider2D : Component
     {
         public bool enabled = true;
-        internal virtual Vector2 Size => Vector2.zero;
+        internal virtual Vector2 Size => default;
 
         /// <summary>Whether its box, centred on its object, overlaps the rectangle min..max.</summary>
         internal bool Overlaps(Vector2 min, Vector2 max)
