@@ -20,8 +20,7 @@ public class 触发器GO : MonoBehaviour
     /// </summary>
     private List<GO状态组> Zhu = new List<GO状态组> ();
     /// <summary>
-    /// Snapshot taken in Start when config.停止恢复 is set. Objects with neither SpriteRenderer nor
-    /// Image are added twice, so they are restored twice.
+    /// Snapshot taken in Start when config.停止恢复 is set.
     /// </summary>
     private List<GO状态> 停止状态保存 = new List<GO状态>();
     /// <summary>
@@ -69,9 +68,6 @@ public class 触发器GO : MonoBehaviour
                     SStart.image = go1.GetComponent<Image>();
                     if(SStart.image == null)
                     {
-                        // This add is followed by a second add at the end of the loop, so the same
-                        // snapshot object appears twice in the list.
-                        停止状态保存.Add(SStart);
 
                     }
                     else
@@ -597,8 +593,9 @@ public class 触发器GO : MonoBehaviour
         {
             return;
         }
-        // Only colliders on layers 8 and 12 start or stop the trigger.
-        if (other.gameObject.layer == 8 || other.gameObject.layer == 12)
+        // Only colliders on layers 8 and 12 start or stop the trigger; one entering while it is
+        // active queues nothing again.
+        if ((other.gameObject.layer == 8 || other.gameObject.layer == 12) && !start)
         {
             手动触发();
         }
