@@ -899,9 +899,7 @@ public class 触发器GO : MonoBehaviour
             等待计时[i] -= Time.deltaTime;
             if (等待计时[i] <= 0)
             {
-                string tem = 等待执行code[i];
-                
-                switch (tem)
+                switch (等待执行code[i])
                 {
                     case "start":
                         config.状态组 = 0;
